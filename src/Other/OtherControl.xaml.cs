@@ -124,6 +124,9 @@ namespace NovelSPECTAcqParamControl.Other
         {
             InitGantryImage();
             InitTableImage();
+            // 床高从默认床高开始，GetParams 读这两个文本
+            SetBedIsHigh(SPECTAcqParamFun.dTableHeightDefault);
+            SetCustomText(SPECTAcqParamFun.dTableHeightDefault);
 
             this.PushTableImageValue(null);
         }
