@@ -384,6 +384,18 @@ namespace NovelSPECTAcqParamControl.Other
             }
         }
 
+        /// <summary>
+        /// 扫描床数，只传出整数
+        /// </summary>
+        private void TextBox_BedNumber_LostFocus(object sender, RoutedEventArgs e)
+        {
+            int iBedNumber;
+            if (int.TryParse(TextBox_BedNumber.Text, out iBedNumber))
+            {
+                OnBedNumberChanged(iBedNumber);
+            }
+        }
+
 
 
 

@@ -228,7 +228,7 @@ namespace NovelSPECTAcqParamControl.MainParamCtrls.Models
             get { return overlappingRange; }
             set { overlappingRange = value; OnPropertyChanged("OverlappingRange"); }
         }
-        private int bedNumber;
+        private int bedNumber = 1;
         /// <summary>
         /// 扫描床数
         /// </summary>
