@@ -295,6 +295,7 @@ namespace NovelSPECTAcqParamControl.Other
             try
             {
                 locationScanParam.bDefaultAcqTableHeight = GetTheBedIsHigh();
+                locationScanParam.bScanOnExtender = GetExtensionOfThePlate();
                 locationScanParam.nDefaultTableHeight = Convert.ToDouble(defaultTableHeight_tblk.Text);
                 locationScanParam.nDefinitionTableHeight = Convert.ToDouble(TextBox_CustomTableHeight.Text);
 
