@@ -48,12 +48,13 @@ namespace NovelSPECTAcqParamControl.MainParamCtrls
         public INovelSPECTScanParamControlEventHandle ParamControlEventHandle { get; set; }
         #endregion
         /// <summary>
-        /// ComboBox.Text is the selected item's content. Typed text is replaced by 500 only while
-        /// 毫秒 is selected; with 秒 or no selection, it is kept.
+        /// ComboBox.Text is the selected item's content. While 毫秒 is selected, typed text that is
+        /// not a whole number of at least 500 is replaced by 500; otherwise it is kept.
         /// </summary>
         private void TextBoxCondition_LostFocus(object sender, RoutedEventArgs e)
         {
-            if (TimeUnit.Text == "毫秒")
+            int nStopTime;
+            if (TimeUnit.Text == "毫秒" && (!int.TryParse(StopTime.Text, out nStopTime) || nStopTime < 500))
             {
                 StopTime.Text = "500";
             }

@@ -38,10 +38,9 @@ namespace NovelSPECTAcqParamControl.MainParamCtrls.Models
                     if (double.Parse(strImageShiftX) < -iMatrix || double.Parse(strImageShiftX) > iMatrix)
                     {
                         MessageBox.Show("请输入有效参数");
-                        // An out-of-range value is replaced with the positive matrix size, not
-                        // clamped toward the nearest bound. It returns before OnPropertyChanged,
-                        // so the view is not told about the replaced value.
-                        strImageShiftX = iMatrix.ToString();
+                        // An out-of-range value is clamped to the nearest bound. It returns before
+                        // OnPropertyChanged, so the view is not told about the replaced value.
+                        strImageShiftX = (double.Parse(strImageShiftX) < 0 ? -iMatrix : iMatrix).ToString();
                         return; 
                     }
                 }
@@ -70,7 +69,7 @@ namespace NovelSPECTAcqParamControl.MainParamCtrls.Models
                     if (double.Parse(strImageShiftY) < -iMatrix || double.Parse(strImageShiftY) > iMatrix)
                     {
                         MessageBox.Show("请输入有效参数");
-                        strImageShiftY = iMatrix.ToString();
+                        strImageShiftY = (double.Parse(strImageShiftY) < 0 ? -iMatrix : iMatrix).ToString();
                         return;
                     }
                 }

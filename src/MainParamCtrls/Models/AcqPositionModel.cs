@@ -590,8 +590,8 @@ namespace NovelSPECTAcqParamControl.MainParamCtrls.Models
             }
             else
             {
-                // One bed covers exactly one detector width, whatever the scan direction.
-                EndTablePosition = (Convert.ToDouble(StartTablePosition) + DetectorWith).ToString();
+                // One bed covers exactly one detector width, in the scan direction.
+                EndTablePosition = (Convert.ToDouble(StartTablePosition) + (ScanDirection.Equals(0) ? DetectorWith : -DetectorWith)).ToString();
             }
         }
 
