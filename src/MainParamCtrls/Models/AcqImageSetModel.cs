@@ -40,7 +40,7 @@ namespace NovelSPECTAcqParamControl.MainParamCtrls.Models
                         MessageBox.Show("请输入有效参数");
                         // An out-of-range value is clamped to the nearest bound. It returns before
                         // OnPropertyChanged, so the view is not told about the replaced value.
-                        strImageShiftX = (double.Parse(strImageShiftX) < 0 ? -iMatrix : iMatrix).ToString();
+                        strImageShiftX = (iValue < 0 ? -iMatrix : iMatrix).ToString();
                         return; 
                     }
                 }
@@ -69,7 +69,7 @@ namespace NovelSPECTAcqParamControl.MainParamCtrls.Models
                     if (double.Parse(strImageShiftY) < -iMatrix || double.Parse(strImageShiftY) > iMatrix)
                     {
                         MessageBox.Show("请输入有效参数");
-                        strImageShiftY = (double.Parse(strImageShiftY) < 0 ? -iMatrix : iMatrix).ToString();
+                        strImageShiftY = (iValue < 0 ? -iMatrix : iMatrix).ToString();
                         return;
                     }
                 }
