@@ -35,15 +35,15 @@ namespace NovelSPECTAcqParamControl.MainParamCtrls.Models
             }
         }   
         /// <summary>
-        /// 当前患者体位数据源
+        /// 患者方向数据源
         /// </summary>
-        private ObservableCollection<NovelSPECTAcqConfigItem> positionType;
+        private ObservableCollection<NovelSPECTAcqConfigItem> _PatientOrientationsDataSource;
         public ObservableCollection<NovelSPECTAcqConfigItem> PatientOrientationsDataSource
         {
-            get { return positionType; }
+            get { return _PatientOrientationsDataSource; }
             set
             {
-                positionType = value;
+                _PatientOrientationsDataSource = value;
                 OnPropertyChanged("PatientOrientationsDataSource");
             }
         }
@@ -392,7 +392,7 @@ namespace NovelSPECTAcqParamControl.MainParamCtrls.Models
         /// </summary>
         private double fieldOfViewDimensions = Convert.ToDouble(NovelMedicalPlatformConfig.Instance().GetAttributeValue("SystemConfig\\ScanConfig\\FieldOfViewDimensions","Height"))/10;
 
-        private double SPECTBedMoveOffset = Convert.ToDouble(NovelMedicalPlatformConfig.Instance().GetConfigValueDouble("SystemConfig\\ScanConfig\\SPECTBedMoveOffset"))  / 10;
+        private double SPECTBedMoveOffset = NovelMedicalPlatformConfig.Instance().GetConfigValueDouble("SystemConfig\\ScanConfig\\SPECTBedMoveOffset") / 10;
         /// <summary>
         /// Writes the detector mode only when ProbeModeType matches a non-empty, integer-parsable
         /// item value. Body contour is sent as false whenever its control is hidden.
@@ -442,8 +442,7 @@ namespace NovelSPECTAcqParamControl.MainParamCtrls.Models
             // ProbeModeType is set before PatientPositionType so that the position list is rebuilt
             // for the new mode before the position is chosen.
             ProbeModeType = ((int)locationParam.eDetectorMode).ToString();
-            int type = Convert.ToInt32(locationParam.ePatientPosType);
-            PatientPositionType = type.ToString();
+            PatientPositionType = Convert.ToInt32(locationParam.ePatientPosType).ToString();
             PatientOrientationType = Convert.ToInt32(locationParam.ePatientOrienType).ToString(); 
             IsContourTracing = locationParam.bBodyContour;
             // Uses the default table height when the location parameters ask for it.
@@ -462,7 +461,6 @@ namespace NovelSPECTAcqParamControl.MainParamCtrls.Models
         /// <param name="detectorMode"></param>
         private void UpdatePositionsDataSource(int ProbeMode, NovelScanLocationParam.GantryDetectorMode detectorMode)
         {
-            string tmpProbeMode = PatientPositionType;
             NovelSPECTAcqConfigItem[] caFilterConfigItems = NovelSPECTAcqConfig.Instance.GetPatientPositions(NovelScanType.Static,(NovelScanLocationParam.GantryDetectorMode)ProbeMode);
             if (caFilterConfigItems != null)
             {
