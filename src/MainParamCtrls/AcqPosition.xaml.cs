@@ -73,7 +73,7 @@ namespace NovelSPECTAcqParamControl.MainParamCtrls
 
         #region 4.4.功能方法(次要的方法)
         // 更新探头的控件显示
-        public void PushDetImageValue(NovelSPECTAcqParamControl.MainParamCtrls.Models.AcqPositionModel acqPosition)
+        public void PushDetImageValue(AcqPositionModel acqPosition)
         {
             // Reads only R1 for the radius, along with X, Y and angle for both detectors.
             novelSPECTFrontView.SetDetectorPosition(acqPosition.R1, acqPosition.X1, acqPosition.Y1, acqPosition.A1, acqPosition.X2, acqPosition.Y2, acqPosition.A2);
@@ -92,7 +92,7 @@ namespace NovelSPECTAcqParamControl.MainParamCtrls
                 this.SideViewControl.ScanStartPosition = Convert.ToDouble(acqPosition.StartTablePosition) * 10;
                 this.SideViewControl.ScanPositionCount = acqPosition.BedNumber;
                 // Direction 0 means scanning with the table moving in; any other value means out.
-                this.SideViewControl.ScanByTableIn = acqPosition.ScanDirection.Equals(0) ? true : false;
+                this.SideViewControl.ScanByTableIn = acqPosition.ScanDirection.Equals(0);
             }
         }
         #endregion

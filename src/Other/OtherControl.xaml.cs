@@ -26,8 +26,8 @@ namespace NovelSPECTAcqParamControl.Other
         public NovelSPECTSideViewControl SideViewControl = new NovelSPECTSideViewControl();
         #endregion
 
-        private NovelSPECTAcqParamControl.MainParamCtrls.Models.AcqPositionModel _AcqPositionModel;
-        public NovelSPECTAcqParamControl.MainParamCtrls.Models.AcqPositionModel m_AcqPositionModel
+        private AcqPositionModel _AcqPositionModel;
+        public AcqPositionModel m_AcqPositionModel
         {
             get { return _AcqPositionModel; }
             set { _AcqPositionModel = value; }
@@ -100,7 +100,7 @@ namespace NovelSPECTAcqParamControl.Other
             }
             this.SideViewControl.EventHandler = acqPosition;
 
-            this.SideViewControl.ScanPositionOverlap = (double)acqPosition.OverlappingRange;
+            this.SideViewControl.ScanPositionOverlap = acqPosition.OverlappingRange;
             // The start position is scaled by ten for the preview, so 12.5 becomes 125.
             this.SideViewControl.ScanStartPosition = Convert.ToDouble(acqPosition.StartTablePosition) * 10;
             this.SideViewControl.ScanPositionCount = acqPosition.BedNumber;
@@ -136,8 +136,7 @@ namespace NovelSPECTAcqParamControl.Other
 
         public bool CheckOtherParamIsValid()
         {
-            bool bResult = false;
-            return bResult;
+            return false;
         }
 
         /// <summary>
@@ -148,8 +147,7 @@ namespace NovelSPECTAcqParamControl.Other
         {
             // The cast throws InvalidOperationException if IsChecked is null, so the check box
             // must never be left indeterminate.
-            bool bExtensionoftheplate = (bool)CheckBox_bScanOnExtender.IsChecked;
-            return bExtensionoftheplate;
+            return (bool)CheckBox_bScanOnExtender.IsChecked;
         }
 
         /// <summary>
@@ -167,8 +165,7 @@ namespace NovelSPECTAcqParamControl.Other
         public bool GetTheBedIsHigh()
         {
             // As above, the cast requires IsChecked to be true or false, not null.
-            bool bBedIsHigh = (bool)radioDefaultTableHeight.IsChecked;
-            return bBedIsHigh;
+            return (bool)radioDefaultTableHeight.IsChecked;
         }
         /// <summary>
         /// 设置扫描部位改变时弹床是否移动到默认床高
