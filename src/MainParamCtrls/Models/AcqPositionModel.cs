@@ -576,21 +576,13 @@ namespace NovelSPECTAcqParamControl.MainParamCtrls.Models
             }
             // This clamps StartTablePosition before the end position is derived from it.
             ValidateStartPosition(StartTablePosition);
-            if (BedNumber > 1)
-            {
-                // 单位cm
-                if (ScanDirection.Equals(0))
-                    EndTablePosition = (Convert.ToDouble(StartTablePosition) + (Convert.ToDouble(BedNumber) *
-                          DetectorWith - (Convert.ToDouble(BedNumber) - 1) * OverlappingRange)).ToString();
-                else
-                    EndTablePosition = (Convert.ToDouble(StartTablePosition) - (Convert.ToDouble(BedNumber) *
-                           DetectorWith - (Convert.ToDouble(BedNumber) - 1) * OverlappingRange)).ToString();
-            }
+            // 单位cm. One bed covers exactly one detector width, in the scan direction.
+            if (ScanDirection.Equals(0))
+                EndTablePosition = (Convert.ToDouble(StartTablePosition) + (Convert.ToDouble(BedNumber) *
+                      DetectorWith - (Convert.ToDouble(BedNumber) - 1) * OverlappingRange)).ToString();
             else
-            {
-                // One bed covers exactly one detector width, in the scan direction.
-                EndTablePosition = (Convert.ToDouble(StartTablePosition) + (ScanDirection.Equals(0) ? DetectorWith : -DetectorWith)).ToString();
-            }
+                EndTablePosition = (Convert.ToDouble(StartTablePosition) - (Convert.ToDouble(BedNumber) *
+                       DetectorWith - (Convert.ToDouble(BedNumber) - 1) * OverlappingRange)).ToString();
         }
 
         /// <summary>
